@@ -156,6 +156,11 @@ public class JobTests
         Frames(2);
         Assert.True(Live("LevelSelection") && !Live("MainMenuScreen"));
         Assert.True(Find("LevelButton2").GetComponent<UnityEngine.UI.Button>().interactable);
+        Menu.PlayLevel(2);
+        Frames(1);
+        Game.home();
+        Frames(2);
+        Assert.True(Live("MainMenuScreen") && !Live("LevelSelection"));
     }
 
     [Fact]
@@ -167,6 +172,9 @@ public class JobTests
         Menu.nextCar();
         Assert.True(Live("LockedIcon"));
         Assert.Equal("1000 coins", Text("PriceText"));
+        Menu.previousCar();
+        Assert.False(Live("LockedIcon"));
+        Menu.nextCar();
         Menu.nextCar();
         Menu.buyingCar();
         Assert.Equal(1200, GameConstants.getCoins());
@@ -256,23 +264,28 @@ public class JobTests
     }
 
     [Fact]
-    public void Traffic_stops_while_the_player_is_in_its_triggers_and_drives_on_after()
+    public void Traffic_stops_while_the_player_is_in_its_trigger_and_drives_on_after()
     {
         Level(1);
         var car = Find("TrafficCar").GetComponent<SWS.splineMove>();
-        var wheel = Find("TrafficWheel1").transform;
-        Enter("TrafficCar");
         Enter("TrafficTrigger");
-        var stopped = wheel.rotation.x;
         Wait(1);
         Assert.False(car.moving);
-        Assert.Equal(stopped, wheel.rotation.x);
-        Exit("TrafficCar");
         Exit("TrafficTrigger");
         Wait(0.4f);
         Assert.False(car.moving);
         Wait(0.2f);
         Assert.True(car.moving);
+
+        var wheel = Find("TrafficWheel1").transform;
+        Enter("TrafficTrigger");
+        Enter("TrafficCar");
+        var stopped = wheel.rotation.x;
+        Wait(1);
+        Assert.Equal(stopped, wheel.rotation.x);
+        Exit("TrafficTrigger");
+        Exit("TrafficCar");
+        Frames(1);
         Assert.NotEqual(stopped, wheel.rotation.x);
     }
 

@@ -94,6 +94,9 @@ public class RuleTests
         Assert.True(Find("TrafficCar").GetComponent<SWS.splineMove>().moving);
         Engine.Enter(Collider("TrafficCar"), other);
         Assert.False(Find("TrafficCar").GetComponent<SWS.splineMove>().moving);
+        Engine.Exit(Collider("TrafficCar"), other);
+        Wait(0.6f);
+        Assert.True(Find("TrafficCar").GetComponent<SWS.splineMove>().moving);
     }
 
     static byte[] Encode(byte[] data, bool isFinal, int room)
