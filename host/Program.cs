@@ -47,9 +47,9 @@ static class Program
             case "speed": return Use<Rigidbody>(words[1], body => body.velocity = new Vector3(0, 0, Number(words[2])));
             case "enter":
             case "exit":
-                var trigger = Find(words[1])?.GetComponent<Collider>();
-                var other = Find(words[2])?.GetComponent<Collider>();
-                if (trigger == null || other == null) return Say($"No collider on {words[1]} or {words[2]}");
+                var trigger = Part<Collider>(words[1]);
+                var other = Part<Collider>(words[2]);
+                if (trigger == null || other == null) return false;
                 if (words[0] == "enter") Engine.Enter(trigger, other); else Engine.Exit(trigger, other);
                 return true;
             case "wait":
@@ -89,12 +89,20 @@ static class Program
         return match;
     }
 
+    /// <summary>The T on the named object, or null after one line saying what is missing.</summary>
+    static T Part<T>(string name) where T : Component
+    {
+        var go = Find(name);
+        var component = go?.GetComponent<T>();
+        if (go != null && component == null) Console.WriteLine($"No {typeof(T).Name} on {name}");
+        return component;
+    }
+
     static bool Use<T>(string name, Action<T> action) where T : Component
     {
-        var component = Find(name)?.GetComponent<T>();
-        if (component == null) return Say($"No {typeof(T).Name} on {name}");
-        action(component);
-        return true;
+        var component = Part<T>(name);
+        if (component != null) action(component);
+        return component != null;
     }
 
     /// <summary>Calls a script's public method as a button's On Click does, its argument converted.</summary>
