@@ -13,10 +13,7 @@ static class Program
 {
     static void Main()
     {
-        Scenes.Register();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
-        // Loads the splash, runs it, and loads the main menu it opens.
-        for (int i = 0; i < 3; i++) Engine.Frame();
+        Start();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -31,6 +28,20 @@ static class Program
                 Console.WriteLine($"Cannot run '{line.Trim()}': {e.Message}");
             }
         }
+    }
+
+    /// <summary>Registers the scenes, loads the splash, runs it, and loads the main menu it opens.</summary>
+    internal static void Start()
+    {
+        Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        for (int i = 0; i < 3; i++) Engine.Frame();
+    }
+
+    /// <summary>Runs frames of 0.02 s for that long.</summary>
+    internal static void Wait(float seconds)
+    {
+        for (int i = (int)Math.Round(seconds / Time.deltaTime); i > 0; i--) Engine.Frame();
     }
 
     /// <summary>Carries out one command; true when a frame should follow it.</summary>
@@ -53,7 +64,7 @@ static class Program
                 if (words[0] == "enter") Engine.Enter(trigger, other); else Engine.Exit(trigger, other);
                 return true;
             case "wait":
-                for (int i = (int)Math.Round(Number(words[1]) / Time.deltaTime); i > 0; i--) Engine.Frame();
+                Wait(Number(words[1]));
                 return false;
             case "show":
                 var go = Find(words[1]);
@@ -113,16 +124,7 @@ static class Program
         {
             var target = script.GetType().GetMethod(method);
             if (target == null) continue;
-            var parameters = target.GetParameters();
-            var args = parameters.Select(p => Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            try
-            {
-                target.Invoke(script, args);
-            }
-            catch (System.Reflection.TargetInvocationException e)
-            {
-                Console.WriteLine($"{e.InnerException.GetType().Name} in {method}: {e.InnerException.Message}");
-            }
+            script.Send(method, target.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
             return true;
         }
         return Say($"No method {method} on {go.name}");

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,9 +25,7 @@ static class Play
         GSSInAppPurchases.answersPaid = false;
         GSSInAppPurchases.bought.Clear();
         System.Console.SetOut(Output = new StringWriter());
-        Scenes.Register();
-        SceneManager.LoadScene(0);
-        Frames(3);
+        Program.Start();
     }
 
     internal static void Frames(int count)
@@ -36,7 +33,7 @@ static class Play
         for (int i = 0; i < count; i++) Engine.Frame();
     }
 
-    internal static void Wait(float seconds) => Frames((int)System.Math.Round(seconds / Time.deltaTime));
+    internal static void Wait(float seconds) => Program.Wait(seconds);
 
     internal static void Key(KeyCode key)
     {
