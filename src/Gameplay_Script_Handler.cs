@@ -110,9 +110,10 @@ public class Gameplay_Script_Handler : MonoBehaviour
         }
         CustomAnalytics.logDesignEvent("User Rated from Gameplay");
         Application.OpenURL(ConsoliAds.Instance.RateUsURL());
-        // Rating goes on to the level complete path, which does nothing if
-        // level_complete_or_fail_event is already set.
-        level_complete_dailoug();
+        // Rating goes on to the complete dialog that was held back for the rate prompt.
+        rate_us_dialoug.SetActive(false);
+        level_complete.SetActive(true);
+        level_complete.transform.GetChild(0).GetChild(1).gameObject.GetComponent<LetterTyping>().startPrinting(500);
     }
     public void hide_all_game_play_buttons()
     {

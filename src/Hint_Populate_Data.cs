@@ -26,7 +26,7 @@ public class Hint_Populate_Data : MonoBehaviour
     {
         
         // Picks a random hint every two seconds; a repeat of the last index is dropped and redrawn
-        // with no wait.
+        // in the next frame.
         display_hintNumber = Random.Range(0, hint_data.Length);
               
         if(display_hintNumber != previousHint)
@@ -38,8 +38,9 @@ public class Hint_Populate_Data : MonoBehaviour
         }
         else
         {
-            // With a single hint every later draw repeats, so this starts a new coroutine each
-            // frame without end; an empty array throws on the index.
+            // With a single hint every later draw repeats, so this redraws once a frame; an empty
+            // array throws on the index.
+            yield return null;
             StartCoroutine(showHint());
         }
     }

@@ -9,7 +9,7 @@ public class LetterTyping : MonoBehaviour
     public Text MyText;
     /// <summary>
     /// temp is the final coin count shown; the label counts up in steps of 10, so 500 gives 51
-    /// updates from 0 to 500.
+    /// updates from 0 to 500, and ends at temp when it is not a multiple of 10.
     /// </summary>
     public void startPrinting(int temp)
     {
@@ -28,6 +28,7 @@ IEnumerator StartTextAnimation(int loopLength)
             // one frame per step.
             yield return new WaitForSeconds(0.0008f);
         }
+        this.MyText.text = "+" + loopLength.ToString() + " Coins added";
         this.MyText.gameObject.transform.localScale = new Vector3(1f,1f,1f);
         // Freezes play again once counting ends, matching the paused state of the complete dialog.
         Time.timeScale = 0.0000001f;

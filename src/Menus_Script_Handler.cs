@@ -230,7 +230,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     /// <summary>
     /// Entering car selection hides level selection and leaves inLevelSelection false, so Escape
     /// and RewardedVideoShown treat this as car selection. Leaving it restores level selection and
-    /// hides every car. Entering always starts from car 0 with the previous button hidden.
+    /// hides every car. Entering always starts from car 0 with the previous button hidden and the
+    /// next button shown.
     /// </summary>
     public void carSelection(bool temp)
     {
@@ -244,6 +245,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
             cars[0].SetActive(true);
             carNumber = 0;
             previousCarBtn.SetActive(false);
+            nextCarBtn.SetActive(true);
         }
         else
         {
@@ -467,7 +469,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
             case 3:
                 QualitySettings.SetQualityLevel(5, false);
                 QualitySettings.vSyncCount = 0;
-                QualitySettings.antiAliasing = 1;
+                QualitySettings.antiAliasing = 2;
                 lowCheck.SetActive(false);
                 mediumCheck.SetActive(false);
                 highCheck.SetActive(true);

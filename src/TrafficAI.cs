@@ -11,10 +11,13 @@ public class TrafficAI : MonoBehaviour
 {
     public GameObject[] wheels;
     public bool isInTrigger;
+    // Tagged colliders now inside the trigger; the car waits until the last one leaves.
+    private int inTriggerCount;
     private void OnTriggerEnter(Collider other)
     {
         if(other.gameObject.CompareTag("Player")||other.gameObject.CompareTag("Traffic"))
         {
+            inTriggerCount++;
             isInTrigger = true;
             // Every entry starts another waiting coroutine, so one clear-up can lead to several
             // Resume calls.
@@ -27,7 +30,7 @@ public class TrafficAI : MonoBehaviour
     {
         if (other.gameObject.CompareTag("Player")||other.gameObject.CompareTag("Traffic"))
         {
-            isInTrigger = false;
+            isInTrigger = --inTriggerCount > 0;
         
         }
     }

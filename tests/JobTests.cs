@@ -29,6 +29,13 @@ public class JobTests
         Wait(2);
         Assert.False(Live("LoadingScreen"));
 
+        var hint = Find("HintText").GetComponent<Hint_Populate_Data>();
+        hint.hint_data = new[] { "Park below speed 10." };
+        Find("LoadingScreen").SetActive(true);
+        hint.Send("Start");
+        Wait(2.1f);
+        Assert.Equal("Hint: Park below speed 10.", Text("HintText"));
+
         PlayerPrefs.SetInt("RemoveAds", 1);
         SceneManager.LoadScene(1);
         Frames(2);
@@ -107,9 +114,18 @@ public class JobTests
 
         Game.restart_game_play();
         Frames(1);
+        Game.level_complete_dailoug();
+        Assert.True(Live("LevelCompleteDialog") && !Live("RateUsDialog"));
+
+        PlayerPrefs.DeleteKey("rateDialoug_show");
+        Game.restart_game_play();
+        Frames(1);
+        Game.level_complete_dailoug();
         Game.rateUSButton();
         Assert.Equal(1, Count("Open URL market://details"));
         Assert.True(Live("LevelCompleteDialog") && !Live("RateUsDialog"));
+        Wait(1.2f);
+        Assert.Equal("+500 Coins added", Text("CoinsAddedText"));
     }
 
     [Fact]
@@ -181,6 +197,12 @@ public class JobTests
         Assert.Equal(0, GameConstants.unlockedCars(2));
         Key(KeyCode.Escape);
         Assert.True(Live("CarSelectionScreen"));
+        Menu.nextCar();
+        Menu.carSelection(false);
+        Menu.carSelection(true);
+        Assert.True(Live("NextCarButton") && Live("Vehicle0"));
+        Menu.nextCar();
+        Menu.nextCar();
         Menu.GameStart();
         Frames(1);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);

@@ -94,7 +94,11 @@ public class RuleTests
         Assert.True(Find("TrafficCar").GetComponent<SWS.splineMove>().moving);
         Engine.Enter(Collider("TrafficCar"), other);
         Assert.False(Find("TrafficCar").GetComponent<SWS.splineMove>().moving);
+        Enter("TrafficCar");
         Engine.Exit(Collider("TrafficCar"), other);
+        Wait(0.6f);
+        Assert.False(Find("TrafficCar").GetComponent<SWS.splineMove>().moving);
+        Exit("TrafficCar");
         Wait(0.6f);
         Assert.True(Find("TrafficCar").GetComponent<SWS.splineMove>().moving);
     }
