@@ -110,10 +110,8 @@ public class Gameplay_Script_Handler : MonoBehaviour
         }
         CustomAnalytics.logDesignEvent("User Rated from Gameplay");
         Application.OpenURL(ConsoliAds.Instance.RateUsURL());
-        // Rating goes on to the complete dialog that was held back for the rate prompt.
-        rate_us_dialoug.SetActive(false);
-        level_complete.SetActive(true);
-        level_complete.transform.GetChild(0).GetChild(1).gameObject.GetComponent<LetterTyping>().startPrinting(500);
+        // Rating goes on, as Not now does, to the complete dialog held back for the rate prompt.
+        not_now_rate();
     }
     public void hide_all_game_play_buttons()
     {
