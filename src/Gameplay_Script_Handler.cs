@@ -44,7 +44,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         // the rest of the screen still loads.
         if (selectedLevel_Prefs < totalLevels.Length)
         {
-            loadNextLevel(selectedLevel_Prefs);
+            loadLevel(selectedLevel_Prefs);
         }
         
         // The objective dialog only appears after the two-second loading screen hides.
@@ -191,12 +191,12 @@ public class Gameplay_Script_Handler : MonoBehaviour
             SoundManager_Script._instance.buttonClickSound();
         }
         // Gameplay buttons come back two seconds after the dialog closes, not at once.
-        StartCoroutine(disable_game_play_buttons_on_start(2f));
+        StartCoroutine(show_game_play_buttons_after(2f));
 
     }
-    IEnumerator disable_game_play_buttons_on_start(float disable_time)
+    IEnumerator show_game_play_buttons_after(float delay)
     {
-        yield return new WaitForSeconds(disable_time);
+        yield return new WaitForSeconds(delay);
 
         show_all_game_play_buttons();
     }
@@ -336,7 +336,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
         SoundManager_Script._instance.levelFail_Or_CompleteSoundOff();
         SceneManager.LoadScene(1);
     }
-    void loadNextLevel(int levelNumber)
+    void loadLevel(int levelNumber)
     {
         totalLevels[levelNumber].SetActive(true);
     }
