@@ -8,19 +8,19 @@ public class LetterTyping : MonoBehaviour
 
     public Text MyText;
     /// <summary>
-    /// temp is the final coin count shown; the label counts up in steps of 10, so 500 gives 51
-    /// updates from 0 to 500, and ends at temp when it is not a multiple of 10.
+    /// coins is the final coin count shown; the label counts up in steps of 10, so 500 gives 51
+    /// updates from 0 to 500, and ends at coins when it is not a multiple of 10.
     /// </summary>
-    public void startPrinting(int temp)
+    public void startPrinting(int coins)
     {
-        StartCoroutine(StartTextAnimation(temp));
+        StartCoroutine(StartTextAnimation(coins));
     }
     
-IEnumerator StartTextAnimation(int loopLength)
+IEnumerator StartTextAnimation(int coins)
     {
         yield return new WaitForSeconds(0.005f);
         this.MyText.gameObject.transform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
-        for (int i = 0; i <= loopLength; i+=10)
+        for (int i = 0; i <= coins; i+=10)
         {
             this.MyText.text = "+" + i.ToString() + " Coins added";
             SoundManager_Script._instance.CoinsAddedSound();
@@ -28,7 +28,7 @@ IEnumerator StartTextAnimation(int loopLength)
             // one frame per step.
             yield return new WaitForSeconds(0.0008f);
         }
-        this.MyText.text = "+" + loopLength.ToString() + " Coins added";
+        this.MyText.text = "+" + coins.ToString() + " Coins added";
         this.MyText.gameObject.transform.localScale = new Vector3(1f,1f,1f);
         // Freezes play again once counting ends, matching the paused state of the complete dialog.
         Time.timeScale = 0.0000001f;

@@ -200,28 +200,28 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         }
     }
 
-    public void aboutUsDialoug(bool temp)
+    public void aboutUsDialoug(bool show)
     {
         SoundManager_Script._instance.buttonClickSound();
-        if (temp == true)
+        if (show == true)
         {
             aboutUs_Dialoug.SetActive(true);
         }
-        else if (temp == false)
+        else if (show == false)
         {
             aboutUs_Dialoug.SetActive(false);
         }
     
     }
 
-    public void settingsDialoug(bool temp)
+    public void settingsDialoug(bool show)
     {
         SoundManager_Script._instance.buttonClickSound();
-        if (temp == true)
+        if (show == true)
         {
             settings_Dialoug.SetActive(true);
         }
-        else if (temp == false)
+        else if (show == false)
         {
             settings_Dialoug.SetActive(false);
         }
@@ -233,14 +233,14 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     /// hides every car. Entering always starts from car 0 with the previous button hidden and the
     /// next button shown.
     /// </summary>
-    public void carSelection(bool temp)
+    public void carSelection(bool show)
     {
         SoundManager_Script._instance.buttonClickSound();
-        carSelectionScreen.SetActive(temp);
-        carSelectionObj.SetActive(temp);
-        inCarSelection = temp; inLevelSelection = !temp;
-        level_selection.SetActive(!temp);
-        if (temp)
+        carSelectionScreen.SetActive(show);
+        carSelectionObj.SetActive(show);
+        inCarSelection = show; inLevelSelection = !show;
+        level_selection.SetActive(!show);
+        if (show)
         {
             cars[0].SetActive(true);
             carNumber = 0;
@@ -445,10 +445,10 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     /// Choices 1, 2 and 3 map to quality indices 1, 3 and 5, and any other value is ignored.
     /// Passing false defers expensive changes such as anti-aliasing, per Unity's SetQualityLevel.
     /// </summary>
-    public void changeQuality_Settings(int temp)
+    public void changeQuality_Settings(int choice)
     {
         SoundManager_Script._instance.buttonClickSound();
-        switch (temp)
+        switch (choice)
         {
             case 1:
                 QualitySettings.SetQualityLevel(1, false);

@@ -53,14 +53,14 @@ public class SoundManager_Script : MonoBehaviour {
 		PlayerPrefs.SetFloat (GameConstants.musicVolume, musicSilder.value);
 	}
 
-	public void set_AudioListinerVolume(float temp)
+	public void set_AudioListinerVolume(float volume)
 	{
-		volumeSilder.value = temp;
+		volumeSilder.value = volume;
 	}
 
-	public void playMusic_Sound(AudioClip temp)
+	public void playMusic_Sound(AudioClip clip)
 	{
-		transform.GetChild (0).GetComponent<AudioSource> ().clip = temp;
+		transform.GetChild (0).GetComponent<AudioSource> ().clip = clip;
 		transform.GetChild (0).GetComponent<AudioSource> ().Play ();
 	}
 
@@ -89,9 +89,9 @@ public class SoundManager_Script : MonoBehaviour {
 		transform.GetChild (2).GetComponent<AudioSource> ().Play ();
 	}
 
-	public void levelFail_Or_CompleteSound(AudioClip temp)
+	public void levelFail_Or_CompleteSound(AudioClip clip)
 	{
-		transform.GetChild (3).GetComponent<AudioSource> ().clip = temp;
+		transform.GetChild (3).GetComponent<AudioSource> ().clip = clip;
 		transform.GetChild (3).GetComponent<AudioSource> ().Play ();
 	}
 
