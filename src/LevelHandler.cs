@@ -25,7 +25,7 @@ public class LevelHandler : MonoBehaviour
         {
             CarNumber = 1;
         }
-        truckReff = Instantiate(Car[CarNumber], PlayerPos.position, PlayerPos.rotation) as GameObject;
+        truckReff = Instantiate(Car[CarNumber], PlayerPos.position, PlayerPos.rotation);
         if (isTreeLogsLevel || isCargoLevel)
         {
             // Relies on the truck prefab hierarchy: the load holder is child 4, with tree logs at

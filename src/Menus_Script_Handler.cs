@@ -107,7 +107,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
             aboutUsButton.SetActive(false);
         }
 
-        Coins.text = GameConstants.getCoins().ToString() + "";
+        Coins.text = GameConstants.getCoins().ToString();
     }
 
     void Start()

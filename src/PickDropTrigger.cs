@@ -30,7 +30,7 @@ public class PickDropTrigger : MonoBehaviour
     }
     private void Start()
     {
-         lh = transform.gameObject.transform.parent.GetComponent<LevelHandler>();
+         lh = transform.parent.GetComponent<LevelHandler>();
 
     }
     private void OnTriggerStay(Collider other)
@@ -91,7 +91,7 @@ public class PickDropTrigger : MonoBehaviour
         Gameplay_Script_Handler._instance.hide_all_game_play_buttons();
         Gameplay_Script_Handler._instance.fade.SetActive(true);
         // The truck is frozen during the 2 second fade while the load is shown, then released.
-        this.transform.gameObject.transform.parent.GetComponent<LevelHandler> ().truckReff.GetComponent<Rigidbody>().isKinematic =true;
+        transform.parent.GetComponent<LevelHandler> ().truckReff.GetComponent<Rigidbody>().isKinematic =true;
         yield return new WaitForSeconds(2f);
         // Only the first matching level flag shows its load.
         if (lh.isCarsTransportLevel)
@@ -108,7 +108,7 @@ public class PickDropTrigger : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.3f);
-        this.transform.gameObject.transform.parent.GetComponent<LevelHandler>().truckReff.GetComponent<Rigidbody>().isKinematic = false;
+        transform.parent.GetComponent<LevelHandler>().truckReff.GetComponent<Rigidbody>().isKinematic = false;
         Gameplay_Script_Handler._instance.fade.SetActive(false);
         Gameplay_Script_Handler._instance.show_all_game_play_buttons();
         // The drop zone appears only after pickup, which fixes the order load then deliver.
@@ -120,9 +120,9 @@ public class PickDropTrigger : MonoBehaviour
     {
         Debug.Log("DropTriggerEntered;");
         Gameplay_Script_Handler._instance.hide_all_game_play_buttons();
-        this.transform.gameObject.transform.parent.GetComponent<LevelHandler>().truckReff.GetComponent<Rigidbody>().isKinematic = true;
+        transform.parent.GetComponent<LevelHandler>().truckReff.GetComponent<Rigidbody>().isKinematic = true;
         yield return new WaitForSeconds(2f);
-        this.transform.gameObject.transform.parent.GetComponent<LevelHandler>().truckReff.GetComponent<Rigidbody>().isKinematic = false;
+        transform.parent.GetComponent<LevelHandler>().truckReff.GetComponent<Rigidbody>().isKinematic = false;
         Gameplay_Script_Handler._instance.show_all_game_play_buttons();
         Gameplay_Script_Handler._instance.level_complete_dailoug ();
         Destroy(gameObject);

@@ -44,7 +44,7 @@ namespace Unity.IO.Compression
             WriteLenNLen((ushort)count, output);
             // With null input or no room, an empty block with LEN 0 is still written.
             if ((input != null) && count > 0)
-            {       //Write the bytes and return number of bytes written
+            {       //Write the bytes and consume them from the input
                 output.WriteBytes(input.Buffer, input.StartIndex, count);
                 input.ConsumeBytes(count);
             }
@@ -54,8 +54,7 @@ namespace Unity.IO.Compression
         {
             output.WriteUInt16(len);
             // NLEN is the one's complement of LEN: LEN 5 (0x0005) gives 0xFFFA.
-            ushort temp = (ushort)~len;
-            output.WriteUInt16(temp);
+            output.WriteUInt16((ushort)~len);
         }
     }
 }
