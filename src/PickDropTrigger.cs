@@ -14,7 +14,7 @@ public class PickDropTrigger : MonoBehaviour
     public GameObject RCCCamera;
     public Type type;
     public GameObject DropTarget;
-    private bool enter;
+    private bool reached;
     private GameObject Player;
     public LevelHandler lh;
     public GameObject objectToTransport;
@@ -35,7 +35,7 @@ public class PickDropTrigger : MonoBehaviour
     }
     private void OnTriggerStay(Collider other)
     {
-        if (other.gameObject.CompareTag("Player") && !enter)
+        if (other.gameObject.CompareTag("Player") && !reached)
         {
             Debug.Log(other.gameObject.transform.parent.parent.name);
             // Speed is read from the Rigidbody two levels above the collider tagged Player, so the
@@ -73,7 +73,7 @@ public class PickDropTrigger : MonoBehaviour
         Gameplay_Script_Handler._instance.UpdateParking(false, 0);
         // Set before the coroutine starts so the stay check stops counting and Reached runs only
         // once.
-        enter = true;
+        reached = true;
         switch (type)
         {
             case Type.PickUp:
