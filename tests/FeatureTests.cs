@@ -4,10 +4,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Play;
 
-/// <summary>One test a job of JOBS.md, played from the splash as the host plays it.</summary>
-public class JobTests
+/// <summary>One test a feature of the game, played from the splash as the host plays it.</summary>
+public class FeatureTests
 {
-    public JobTests() => Boot();
+    public FeatureTests() => Boot();
 
     [Fact]
     public void Splash_plays_its_movie_and_opens_the_main_menu()
